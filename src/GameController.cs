@@ -72,10 +72,12 @@ public class GameController : MonoBehaviour
 
     private void OnInvaderKill()
     {
+        AddScore(10);
     }
 
     private void OnHitBumper()
     {
+        AddScore(1);
     }
 
     private void AddScore(int addPoints)

@@ -27,7 +27,7 @@ public class Paddle : MonoBehaviour
 
     private void Update()
     {
-        if (direction != ControllerDirection.NONE)
+        if (direction != ControllerDirection.None)
         {
             // This adds (int)direction * speed degrees on every Update call.
             body2D.MoveRotation(body2D.transform.rotation.eulerAngles.z + (int)direction * speed);
