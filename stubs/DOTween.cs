@@ -13,44 +13,28 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static TweenerCore DOFade(this SpriteRenderer target, float endValue, float duration)
-        {
-            return Float(target, () => target.color.a, a => target.color.a = a, endValue, duration);
-        }
+            => Float(target, () => target.color.a, a => target.color.a = a, endValue, duration);
 
         public static TweenerCore DOFade(this Graphic target, float endValue, float duration)
-        {
-            return Float(target, () => target.color.a, a => target.color.a = a, endValue, duration);
-        }
+            => Float(target, () => target.color.a, a => target.color.a = a, endValue, duration);
 
         public static TweenerCore DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return Float(target, () => target.alpha, a => target.alpha = a, endValue, duration);
-        }
+            => Float(target, () => target.alpha, a => target.alpha = a, endValue, duration);
 
         public static TweenerCore DOFillAmount(this Image target, float endValue, float duration)
-        {
-            return Float(target, () => target.fillAmount, f => target.fillAmount = f, endValue, duration);
-        }
+            => Float(target, () => target.fillAmount, f => target.fillAmount = f, endValue, duration);
 
         public static TweenerCore DOScale(this Transform target, float endValue, float duration)
-        {
-            return new TweenerCore(target, () => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
-        }
+            => new TweenerCore(target, () => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
 
         public static TweenerCore DOMove(this Transform target, Vector3 endValue, float duration)
-        {
-            return new TweenerCore(target, () => target.position, v => target.position = v, endValue, duration);
-        }
+            => new TweenerCore(target, () => target.position, v => target.position = v, endValue, duration);
 
         public static TweenerCore DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
-        {
-            return new TweenerCore(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
-        }
+            => new TweenerCore(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration);
 
         static TweenerCore Float(Component target, Func<float> get, Action<float> set, float endValue, float duration)
-        {
-            return new TweenerCore(target, () => Vector3.one * get(), v => set(v.x), Vector3.one * endValue, duration);
-        }
+            => new TweenerCore(target, () => Vector3.one * get(), v => set(v.x), Vector3.one * endValue, duration);
     }
 }
 

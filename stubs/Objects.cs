@@ -182,16 +182,13 @@ namespace UnityEngine
     public class WaitForFixedUpdate { }
     public class WaitForEndOfFrame { }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class SpaceAttribute : Attribute
     {
         public SpaceAttribute(float height) { }
