@@ -46,7 +46,7 @@ public static class Scenes
         paddle = Add<Paddle>(root, "speed", 3f, "spritesRoot", body.transform, "bulletCharger", charger);
 
         root = Body(Make("Bumper"), 0, true);
-        body = Make("Body", root.transform, 0, 2, "Bumper");
+        body = Make("Body", root.transform, 0, 2);
         Add<SpriteRenderer>(body).color = Color.green;
         Add<CircleCollider2D>(body).radius = 0.3f;
         Add<ParticleSystem>(Make("Pop", body.transform));
@@ -54,7 +54,7 @@ public static class Scenes
 
         root = Body(Make("Ball", tag: "Ball"), 0.2f, false);
         Add<SpriteRenderer>(Make("Sprite", root.transform)).transform.localScale = Vector3.one * 0.4f;
-        ball = Add<Ball>(root, "speed", 1f, "hitParticle", Add<ParticleSystem>(Make("Hit", root.transform)));
+        ball = Add<Ball>(root, "hitParticle", Add<ParticleSystem>(Make("Hit", root.transform)));
 
         root = Body(Make("Invader", tag: "Invader"), 0.2f, false);
         Add<SpriteRenderer>(Make("Sprite", root.transform));
@@ -202,11 +202,11 @@ public static class Scenes
 
     static AudioClip Clip(string name) => AudioClip.Create(name, 11025, 1, 44100, false);
 
-    // Adds the component, gives every clip field a blank clip, then sets the named fields.
+    // Adds the component, gives every clip field of a script a blank clip, then sets the named fields.
     static T Add<T>(GameObject target, params object[] fields) where T : Component, new()
     {
         var component = target.AddComponent<T>();
-        foreach (var field in typeof(T).GetFields(Fields).Where(f => f.DeclaringType == typeof(T)))
+        foreach (var field in typeof(T).GetFields(Fields).Where(f => f.DeclaringType == typeof(T) && component is MonoBehaviour))
         {
             if (field.FieldType == typeof(AudioClip))
                 field.SetValue(component, Clip(field.Name));

@@ -61,7 +61,6 @@ namespace UnityEngine
         public bool disableOnStop;
         double startTime = -1;
 
-        public bool isPlaying => startTime >= 0;
         public void Play() => startTime = Engine.now;
         public void Stop() => startTime = -1;
 
