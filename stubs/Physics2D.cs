@@ -89,20 +89,26 @@ namespace UnityEngine
                     if (distance >= reach)
                         continue;
                     now.Add((a, b));
-                    if (touching.Contains((a, b)))
-                        continue;
+                    bool begins = !touching.Contains((a, b));
                     if (trigger)
                     {
-                        Tell(a, "OnTriggerEnter2D", b);
-                        Tell(b, "OnTriggerEnter2D", a);
+                        if (begins)
+                        {
+                            Tell(a, "OnTriggerEnter2D", b);
+                            Tell(b, "OnTriggerEnter2D", a);
+                        }
                         continue;
                     }
+                    // Solid contacts are resolved on every step they overlap, and told of when they begin.
                     var normal = distance > 0 ? apart * (1 / distance) : Vector2.up;
                     float share = Moves(bodyA) != null && Moves(bodyB) != null ? 0.5f : 1;
                     Bounce(Moves(bodyA), normal, (reach - distance) * share);
                     Bounce(Moves(bodyB), -normal, (reach - distance) * share);
-                    Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b });
-                    Tell(b, "OnCollisionEnter2D", new Collision2D { collider = a });
+                    if (begins)
+                    {
+                        Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                        Tell(b, "OnCollisionEnter2D", new Collision2D { collider = a });
+                    }
                 }
             touching = now;
         }
