@@ -210,8 +210,11 @@ namespace UnityEngine
         // Runs the routine at once up to its first yield, as Unity does.
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body, string name)
         {
-            if (owner.gameObject.activeInHierarchy)
-                Step(new Routine { owner = owner, body = body, name = name });
+            if (!owner.gameObject.activeInHierarchy)
+                return;
+            var routine = new Routine { owner = owner, body = body, name = name };
+            routines.Add(routine);
+            Step(routine);
         }
 
         internal static void StopCoroutines(Predicate<Routine> match)
@@ -232,8 +235,6 @@ namespace UnityEngine
         {
             routine.frame = frame;
             routine.step = step;
-            if (!routines.Contains(routine))
-                routines.Add(routine);
             bool more = false;
             try
             {

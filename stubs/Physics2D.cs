@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine), plainly: circle colliders, gravity, elastic bounces.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -75,14 +76,15 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
             var colliders = Object.FindObjectsOfType<CircleCollider2D>();
+            var bodies = colliders.Select(c => c.body).ToArray();
             var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.body, bodyB = b.body;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (bodyA == bodyB || !trigger && Moves(bodyA) == null && Moves(bodyB) == null)
+                    Rigidbody2D movingA = Moves(bodies[i]), movingB = Moves(bodies[j]);
+                    if (bodies[i] == bodies[j] || !trigger && movingA == null && movingB == null)
                         continue;
                     Vector2 apart = a.transform.position - b.transform.position;
                     float distance = apart.magnitude, reach = a.worldRadius + b.worldRadius;
@@ -101,9 +103,9 @@ namespace UnityEngine
                     }
                     // Solid contacts are resolved on every step they overlap, and told of when they begin.
                     var normal = distance > 0 ? apart * (1 / distance) : Vector2.up;
-                    float share = Moves(bodyA) != null && Moves(bodyB) != null ? 0.5f : 1;
-                    Bounce(Moves(bodyA), normal, (reach - distance) * share);
-                    Bounce(Moves(bodyB), -normal, (reach - distance) * share);
+                    float share = movingA != null && movingB != null ? 0.5f : 1;
+                    Bounce(movingA, normal, (reach - distance) * share);
+                    Bounce(movingB, -normal, (reach - distance) * share);
                     if (begins)
                     {
                         Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b });
