@@ -43,7 +43,7 @@ public static class Scenes
         for (int i = -1; i <= 1; i++)
             Add<CircleCollider2D>(Make("Part", body.transform, i * 0.4f, 0, "Paddle")).radius = 0.2f;
         var charger = Add<SpriteRenderer>(Make("Charger", root.transform));
-        paddle = Add<Paddle>(root, "speed", 3f, "spritesRoot", body.transform, "bulletCharger", charger);
+        paddle = Add<Paddle>(root, "speed", 180f, "spritesRoot", body.transform, "bulletCharger", charger);
 
         root = Body(Make("Bumper"), 0, true);
         body = Make("Body", root.transform, 0, 2);

@@ -19,8 +19,8 @@ public class Bumper : MonoBehaviour
         spriteRenderer = GetComponentInChildren<SpriteRenderer>();
         deathParticle = GetComponentInChildren<ParticleSystem>();
         body2D = GetComponent<Rigidbody2D>();
-        // Sets the pivot for MoveRotation from the transform position.
-        body2D.centerOfMass = transform.position;
+        // Sets the pivot for MoveRotation at the transform position; centerOfMass is local.
+        body2D.centerOfMass = Vector2.zero;
 
         originalScale = spriteRenderer.transform.localScale.x;
     }

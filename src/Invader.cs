@@ -86,6 +86,7 @@ public class Invader : MonoBehaviour
         if (collision.CompareTag("Bullet"))
         {
             Die();
+            OnInvaderKill();
         }
     }
 

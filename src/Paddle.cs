@@ -18,7 +18,7 @@ public class Paddle : MonoBehaviour
     private void Awake()
     {
         body2D = GetComponent<Rigidbody2D>();
-        body2D.centerOfMass = transform.position;
+        body2D.centerOfMass = Vector2.zero;
         bulletCharger.transform.localPosition = Vector2.up * 1.2f;
         // The first shot waits shootCooldown plus 2 seconds. With a cooldown of 3 that is 5
         // seconds.
@@ -29,8 +29,8 @@ public class Paddle : MonoBehaviour
     {
         if (direction != ControllerDirection.None)
         {
-            // This adds (int)direction * speed degrees on every Update call.
-            body2D.MoveRotation(body2D.transform.rotation.eulerAngles.z + (int)direction * speed);
+            // Turns (int)direction * speed degrees a second, whatever the frame rate.
+            body2D.MoveRotation(body2D.transform.rotation.eulerAngles.z + (int)direction * speed * Time.deltaTime);
             lastTimeMoved = Time.time;
         }
         // A cooldown of zero or less turns shooting and the charger animation off.
