@@ -8,7 +8,7 @@ public class Core : MonoBehaviour
 {
     public System.Action OnHit = () => { };
     private SpriteRenderer spriteRenderer;
-    private bool isInvunerable;
+    private bool isInvulnerable;
     private ParticleSystem deathParticle;
     [SerializeField] private AudioClip hitClip;
     private void Awake()
@@ -19,7 +19,7 @@ public class Core : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.collider.CompareTag("Ball") || (collision.collider.CompareTag("Invader")) && !isInvunerable)
+        if (collision.collider.CompareTag("Ball") || (collision.collider.CompareTag("Invader")) && !isInvulnerable)
         {
             OnHit();
             SfxPlayer.PlayClip(hitClip);
@@ -35,13 +35,13 @@ public class Core : MonoBehaviour
     {
         // Invulnerability lasts through the 0.5s flash, the 2s delay and the 0.3s regrow, about
         // 2.8s.
-        isInvunerable = true;
+        isInvulnerable = true;
         spriteRenderer.color = Color.red;
         // Shrinks to 0.2 of its size while hit.
         transform.DOScale(0.2f, 0.15f);
         yield return new WaitForSeconds(0.5f);
         spriteRenderer.color = Color.white;
 
-        transform.DOScale(1f, 0.3f).SetDelay(2).OnComplete(() => { isInvunerable = false; });
+        transform.DOScale(1f, 0.3f).SetDelay(2).OnComplete(() => { isInvulnerable = false; });
     }
 }

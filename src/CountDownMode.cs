@@ -9,7 +9,7 @@ public class CountDownMode : MonoBehaviour
     GameController gameController;
     Image fillImage;
     private float timeLeft;
-    private float durarion;
+    private float duration;
     private bool isCounting;
     public List<AudioClip> clips;
     AudioSource source;
@@ -34,7 +34,7 @@ public class CountDownMode : MonoBehaviour
 
     public void SetTimer(float duration)
     {
-        this.durarion = duration;
+        this.duration = duration;
         this.timeLeft = duration;
     }
 
@@ -60,7 +60,7 @@ public class CountDownMode : MonoBehaviour
         {
             timeLeft = timeLeft - Time.deltaTime;
             // Fill follows elapsed fraction, e.g. 10s left of 40 gives 0.75.
-            fillImage.fillAmount = 1 - (timeLeft / durarion);
+            fillImage.fillAmount = 1 - (timeLeft / duration);
             if (timeLeft <= 0)
             {
                 Debug.Log("zERO");
